@@ -105,7 +105,7 @@ namespace UnityEngine
 
         static bool Running(MonoBehaviour behaviour)
         {
-            return !behaviour.destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
+            return behaviour.enabled && behaviour.gameObject.activeInHierarchy;
         }
 
         static void Send(string message)
