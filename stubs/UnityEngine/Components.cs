@@ -85,9 +85,9 @@ namespace UnityEngine
         {
             if (!enabled || stopped || !hasPath) return;
             Vector3 way = goal - transform.position;
-            float step = speed * Time.deltaTime;
-            velocity = way.magnitude > step ? way.normalized * speed : Vector3.zero;
-            if (updatePosition) transform.position = way.magnitude > step ? transform.position + velocity * Time.deltaTime : goal;
+            bool arrives = way.magnitude <= speed * Time.deltaTime;
+            velocity = arrives ? Vector3.zero : way.normalized * speed;
+            if (updatePosition) transform.position = arrives ? goal : transform.position + velocity * Time.deltaTime;
         }
     }
 
