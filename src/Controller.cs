@@ -143,7 +143,7 @@ public class Controller : MonoBehaviour
         currentPoop = null;
         viewCamera.GetComponent<FollowCam>().poop = null;
         viewCamera.GetComponent<FollowCam>().target = null;
-        isReadying = false;
+        isReadying = true;
         currentMenuToShootTime = 0;
         isReadyToShoot = false;
         viewCamera.transform.position = menuStartPos.position;

@@ -43,7 +43,7 @@ public class FollowCam : MonoBehaviour
                 // only. A hit shortens the arm so the camera stays in front of walls.
                 if (Physics.Raycast(target.transform.position + cinematicOffset, Quaternion.Euler(new Vector3(pitch, yaw, 0)) * Vector3.forward, out hit, armLength, 1 << LayerMask.NameToLayer("Background")))
                 {
-                    actualArmLength = (hit.point - target.transform.position).magnitude;
+                    actualArmLength = (hit.point - (target.transform.position + cinematicOffset)).magnitude;
                 }
                 else
                 {

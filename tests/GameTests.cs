@@ -137,6 +137,12 @@ public class GameTests
         Run(Frame);
         Assert.Single(FindAll<Poop>());
 
+        // After a reset the shot readies again.
+        controller.gameObject.SendMessage("ResetShot", null);
+        Input.PressKey(KeyCode.Space);
+        Run(Frame);
+        Assert.True(controller.isReadyToShoot);
+
         Input.PressKey(KeyCode.R);
         Run(Frame);
         Assert.Equal("menu", Application.loadedLevelName);
