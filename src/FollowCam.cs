@@ -79,7 +79,7 @@ public class FollowCam : MonoBehaviour
                 {
                     // Yaw follows the flight direction so the orbit starts behind the shot. For
                     // example, a velocity along +z gives atan2(1, 0) = 90, plus 90 = 180.
-                    yaw = Mathf.Atan2(halfHorizontal.z, -halfHorizontal.x) * Mathf.Rad2Deg + 90; ;
+                    yaw = Mathf.Atan2(halfHorizontal.z, -halfHorizontal.x) * Mathf.Rad2Deg + 90;
                 }
             }
         }

@@ -162,7 +162,7 @@ public class Poop : MonoBehaviour {
 
 			foreach(ContactPoint contact in collision.contacts) {
 				if(contact.otherCollider.tag == "Person") {
-					contact.otherCollider.GetComponentInParent<Person>().SayQuote();;
+					contact.otherCollider.GetComponentInParent<Person>().SayQuote();
 				}
 				// Break after the first contact: only that one can trigger a quote.
 				break;
