@@ -80,8 +80,7 @@ public class Manager : MonoBehaviour
         // shown and added.
         if (Score.instance.upgrades.Contains("Corn"))
         {
-            float realScore = score * 2;
-            score = Mathf.FloorToInt(realScore);
+            score *= 2;
         }
 
         value = value + " - " + score.ToString() + "pts";

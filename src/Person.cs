@@ -99,12 +99,10 @@ public class Person : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        bool i = Manager.instance.panicked;
-
         // The local flag stays set once copied, so the coroutine starts only once.
-        if (!panicked && i)
+        if (!panicked && Manager.instance.panicked)
         {
-            panicked = i;
+            panicked = true;
             StartCoroutine("StartPanicCycle");
         }
 

@@ -147,7 +147,6 @@ namespace UnityEngine
         internal const float Deg2Rad = (float)(Math.PI / 180);
 
         public static float Floor(float f) { return (float)Math.Floor(f); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
     }
