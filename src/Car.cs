@@ -88,24 +88,24 @@ public class Car : MonoBehaviour
 
         if (target != null)
         {
-            Vector3 targetTransform = Vector3.zero;
+            Vector3 localTarget;
 
             // The side of the target is measured in forwardVector's frame when it is set,
             // otherwise in the car's own frame.
             if (forwardVector == null)
             {
-                targetTransform = transform.InverseTransformPoint(target.position);
+                localTarget = transform.InverseTransformPoint(target.position);
             }
             else
             {
-                targetTransform = forwardVector.InverseTransformPoint(target.position);
+                localTarget = forwardVector.InverseTransformPoint(target.position);
             }
 
             if (!swerve)
             {
                 // Steering is all or nothing: full steerAngle toward whichever side the target
                 // lies on.
-                if (targetTransform.x > 0)
+                if (localTarget.x > 0)
                 {
                     frontRightWheel.steerAngle = steerAngle;
                     frontLeftWheel.steerAngle = steerAngle;
