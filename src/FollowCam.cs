@@ -41,16 +41,16 @@ public class FollowCam : MonoBehaviour
 
                 // The cast runs from the orbit centre toward the camera, on the Background layer
                 // only. A hit shortens the arm so the camera stays in front of walls.
-                if (Physics.Raycast(target.transform.position + cinematicOffset, Quaternion.Euler(new Vector3(pitch, yaw, 0)) * Vector3.forward, out hit, armLength, 1 << LayerMask.NameToLayer("Background")))
+                if (Physics.Raycast(target.position + cinematicOffset, Quaternion.Euler(new Vector3(pitch, yaw, 0)) * Vector3.forward, out hit, armLength, 1 << LayerMask.NameToLayer("Background")))
                 {
-                    actualArmLength = (hit.point - (target.transform.position + cinematicOffset)).magnitude;
+                    actualArmLength = (hit.point - (target.position + cinematicOffset)).magnitude;
                 }
                 else
                 {
                     actualArmLength = armLength;
                 }
 
-                transform.position = target.transform.position + cinematicOffset + (Quaternion.Euler(new Vector3(pitch, yaw, 0)) * Vector3.forward) * actualArmLength;
+                transform.position = target.position + cinematicOffset + (Quaternion.Euler(new Vector3(pitch, yaw, 0)) * Vector3.forward) * actualArmLength;
                 transform.LookAt(target.position + cinematicOffset);
 
                 pitch += Input.GetAxis("Mouse Y") * mouseSensitivity;
@@ -72,14 +72,14 @@ public class FollowCam : MonoBehaviour
             }
             else
             {
-                Vector3 halfHorizontal = poop.rigidbody.velocity;
-                halfHorizontal.y = 0;
+                Vector3 horizontalVelocity = poop.rigidbody.velocity;
+                horizontalVelocity.y = 0;
 
-                if (halfHorizontal.magnitude > 0)
+                if (horizontalVelocity.magnitude > 0)
                 {
                     // Yaw follows the flight direction so the orbit starts behind the shot. For
                     // example, a velocity along +z gives atan2(1, 0) = 90, plus 90 = 180.
-                    yaw = Mathf.Atan2(halfHorizontal.z, -halfHorizontal.x) * Mathf.Rad2Deg + 90;
+                    yaw = Mathf.Atan2(horizontalVelocity.z, -horizontalVelocity.x) * Mathf.Rad2Deg + 90;
                 }
             }
         }
