@@ -23,7 +23,7 @@ public class WorldSpaceUI : MonoBehaviour {
 			Vector3 screenPos = Camera.main.WorldToScreenPoint(anchor.position) - new Vector3(Camera.main.pixelRect.width/2, Camera.main.pixelRect.height/2, 0);
 			transform.localPosition = new Vector3(screenPos.x, screenPos.y, transform.localPosition.z);
 
-			float depth = Camera.main.transform.InverseTransformPoint(anchor.transform.position).z;
+			float depth = Camera.main.transform.InverseTransformPoint(anchor.position).z;
 		
 			// Hidden when the anchor is behind the camera, since its projection would be mirrored.
 			if(depth >= 0) {
